@@ -61,7 +61,7 @@ namespace IxsaLio
             // buttonNewIxsaLioing
             // 
             this.buttonNewIxsaLioing.ControlSize = Microsoft.Office.Core.RibbonControlSize.RibbonControlSizeLarge;
-            this.buttonNewIxsaLioing.Image = global::IxsaLio.Properties.Resources.Vistameet_Logo_Green_48;
+            this.buttonNewIxsaLioing.Image = global::IxsaLio.Properties.Resources.Talvaria_Logo_Green_48;
             this.buttonNewIxsaLioing.Label = global::IxsaLio.Resources.AddInResources.buttonNewMeeting;
             this.buttonNewIxsaLioing.Name = "buttonNewIxsaLioing";
             this.buttonNewIxsaLioing.ShowImage = true;
@@ -74,6 +74,7 @@ namespace IxsaLio
             this.buttonConferenceOptions.Label = global::IxsaLio.Resources.AddInResources.buttonSettings;
             this.buttonConferenceOptions.Name = "buttonConferenceOptions";
             this.buttonConferenceOptions.ShowImage = true;
+            this.buttonConferenceOptions.Visible = false;
             this.buttonConferenceOptions.Click += new Microsoft.Office.Tools.Ribbon.RibbonControlEventHandler(this.buttonOptions_Click);
             // 
             // AppointmentRibbonGroup
@@ -94,5 +95,7 @@ namespace IxsaLio
 
         internal Microsoft.Office.Tools.Ribbon.RibbonTab Appointment;
         internal Microsoft.Office.Tools.Ribbon.RibbonGroup groupNewMeeting;
+        internal Microsoft.Office.Tools.Ribbon.RibbonButton buttonNewIxsaLioing;
+        internal Microsoft.Office.Tools.Ribbon.RibbonButton buttonConferenceOptions;
     }
 }

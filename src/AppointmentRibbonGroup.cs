@@ -13,6 +13,21 @@ namespace IxsaLio
         private Microsoft.Office.Interop.Outlook.AppointmentItem appointmentItem;
 
         private InviteFormatter.InviteType inviteType;
+
+        /// <summary>
+        /// Sets the group up for the opened appointment and follows its saving and deleting.
+        /// </summary>
+        private void AppointmentRibbonGroup_Load(object sender, Microsoft.Office.Tools.Ribbon.RibbonUIEventArgs e)
+        {
+            initialise();
+            var itemEvents = (this.Context as Microsoft.Office.Interop.Outlook.Inspector)?.CurrentItem as Microsoft.Office.Interop.Outlook.ItemEvents_10_Event;
+            if (itemEvents != null)
+            {
+                itemEvents.Write += AppointmentSaved;
+                itemEvents.BeforeDelete += BeforeDelete;
+            }
+        }
+
         private void buttonNewMeeting_Click(object sender, Microsoft.Office.Tools.Ribbon.RibbonControlEventArgs e)
         {
             if (!Utils.IsUserAuthenticated())
@@ -43,14 +58,14 @@ namespace IxsaLio
                 // The room ID is read from the body text for the add-in's own domain; later
                 // branches use its length to tell an existing room from none.
                 string roomId = Utils.findRoomId(appointmentItem.Body, Properties.Settings.Default.Domain);
-                bool isVmInvite = Utils.isVistameetInvite(appointmentItem);
+                bool isVmInvite = Utils.isTalvariaInvite(appointmentItem);
 
                 // inviteType is the value the last initialise call stored for this appointment;
                 // until initialise has run it keeps the enum's default value.
                 log.Info("AppointmentRibbonGroup clicked: " + inviteType);
                 // Only these four invite types can be handled here; any other type shows a notice
                 // and the click ends without changes.
-                if (inviteType != InviteFormatter.InviteType.Vistameet &&
+                if (inviteType != InviteFormatter.InviteType.Talvaria &&
                     inviteType != InviteFormatter.InviteType.SolteRa &&
                     inviteType != InviteFormatter.InviteType.Unknown &&
                     inviteType != InviteFormatter.InviteType.VistameetMini)
@@ -64,7 +79,7 @@ namespace IxsaLio
                 // not already an invite. Every other appointment is treated as an existing
                 // conference to join.
                 if (appointmentItem.Location == null &&
-                    !Utils.isVistameetInvite(appointmentItem))
+                    !Utils.isTalvariaInvite(appointmentItem))
                 {
                     // Location is null here, so += leaves just the default location name.
                     appointmentItem.Location += Properties.Settings.Default.LocationDefaultName;
@@ -243,7 +258,7 @@ namespace IxsaLio
                 MessageBox.Show("An Error occured getting the inspector (in intialize): " + ex.Message);
             }
             var roomid = Utils.findRoomId(appointmentItem.Body, Properties.Settings.Default.Domain);
-            if (InviteFormatter.isVistameetInvite(appointmentItem))
+            if (InviteFormatter.isTalvariaInvite(appointmentItem))
             {
                 // A room ID longer than 10 characters means a conference already exists. A shorter
                 // one means a new conference is created below.

@@ -92,5 +92,6 @@ namespace IxsaLio
 
         internal RibbonTab Calendar;
         internal RibbonGroup IxsaLio;
+        internal RibbonButton buttonNewIxsaLioing;
     }
 }

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using log4net;
-using Scheduler;
+using static IxsaLio.Scheduler;
 using System.Linq;
 using System.Diagnostics;
 using IxsaLio.Properties;

@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using Scheduler;
+using static IxsaLio.Scheduler;
 using Outlook = Microsoft.Office.Interop.Outlook;
 using Newtonsoft.Json;
 using System.Runtime.Remoting.Contexts;

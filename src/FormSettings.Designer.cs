@@ -14,50 +14,6 @@ namespace IxsaLio
     {
         #region Windows Form Designer generated code
 
-        private System.Windows.Forms.Button buttonSave;
-        private System.Windows.Forms.Button buttonCancel;
-        private System.Windows.Forms.TabControl Settings;
-        private System.Windows.Forms.TabPage tabPageMeeting;
-        private System.Windows.Forms.GroupBox groupBoxMeetingOptions;
-        private System.Windows.Forms.TabPage tabPageServer;
-        private System.Windows.Forms.CheckBox checkBox1;
-        private System.Windows.Forms.CheckBox checkBoxUsersStartInLobby;
-        private System.Windows.Forms.CheckBox checkBoxGuestsStartInLobby;
-        private System.Windows.Forms.CheckBox checkCheckMailAdresses;
-        private System.Windows.Forms.CheckBox checkBoxAllowGuests;
-        private System.Windows.Forms.TextBox textBoxServer;
-        private System.Windows.Forms.Label labelServer;
-        private System.Windows.Forms.ListBox listBoxModerators;
-        private System.Windows.Forms.Button buttonAddModerators;
-        private System.Windows.Forms.Button buttonRemoveModerator;
-        private System.Windows.Forms.Label labelModerators;
-        private System.Windows.Forms.Label labelNoteE2EE;
-        private System.Windows.Forms.Label label3;
-        private System.Windows.Forms.TextBox textBoxPassword;
-        private System.Windows.Forms.TabControl tabControlMeetingOptions;
-        private System.Windows.Forms.TabPage tabPageSettingsMeeting;
-        private System.Windows.Forms.TabPage tabPageSettingsGeneral;
-        private System.Windows.Forms.Label label2;
-        private System.Windows.Forms.Label label1;
-        private System.Windows.Forms.ComboBox comboBoxBypassLobby;
-        private System.Windows.Forms.ComboBox comboBoxAllowedParticipants;
-        private System.Windows.Forms.CheckBox checkBoxE2EEncryption;
-        private System.Windows.Forms.CheckBox checkBoxJoinAllCamerasOff;
-        private System.Windows.Forms.CheckBox checkBoxJoinAllMuted;
-        private System.Windows.Forms.Label labelParticipants;
-        private System.Windows.Forms.CheckedListBox checkedListBoxParticipants;
-        private System.Windows.Forms.Button btnSignIn;
-        private System.Windows.Forms.CheckBox cbJoinDirectly;
-        private System.Windows.Forms.CheckBox cbEnableLog;
-        private System.Windows.Forms.Label label4;
-        private System.Windows.Forms.LinkLabel linkLabelDomain;
-        private System.Windows.Forms.Label label5;
-        private System.Windows.Forms.CheckBox checkBoxEnableChat;
-        private System.Windows.Forms.CheckBox checkBoxEnableReactions;
-        private System.Windows.Forms.Button buttonScheduler;
-        private System.Windows.Forms.ProgressBar progressBarSpinner;
-        private System.Windows.Forms.Label labelStatus;
-        
         private void InitializeComponent()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FormSettings));
@@ -497,7 +453,6 @@ namespace IxsaLio
             
         }
         #endregion
-        private Dictionary<string, String> languageDropDown;
 
         private void setLanguage()
         {

@@ -20,6 +20,8 @@ namespace IxsaLio
             Teams = 4,
             Webex = 5,
             Zoom = 6,
+            SolteRa = 7,
+            VistameetMini = 8,
             Unknown = 50
         }
 

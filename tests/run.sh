@@ -1,0 +1,12 @@
+#!/usr/bin/env bash
+# Builds everything, starts the stand-in scheduler (with dial-in numbers) unless one runs, runs the
+# tests under Mono and stops the scheduler it started. Run under an X server (xvfb-run -a).
+set -uo pipefail
+cd "$(dirname "$0")/.."
+server=stubs/SchedulerServer
+rm -f "$server/cert/server.pid"
+bash "$server/start.sh" --dial-in "49 30 1234 5678;49 89 8765 4321" || exit 1
+dotnet test tests/IxsaLio.Tests.csproj
+status=$?
+[ -f "$server/cert/server.pid" ] && kill "$(cat "$server/cert/server.pid")"
+exit $status
