@@ -238,6 +238,9 @@ namespace IxsaLio
             if (hideMeetingOptionsPage)
             {
                 tabControlMeetingOptions.TabPages.Remove(tabPageSettingsMeeting);
+                // Mono shows the remaining page only when the selection changes.
+                tabControlMeetingOptions.SelectedIndex = -1;
+                tabControlMeetingOptions.SelectedIndex = 0;
                 setLoadingIndicator("", false);
                 this.Invoke((MethodInvoker)(() =>
                 {

@@ -70,7 +70,6 @@ namespace IxsaLio
             // buttonSave
             // 
             this.buttonSave.BackColor = System.Drawing.SystemColors.ActiveCaption;
-            this.buttonSave.DialogResult = System.Windows.Forms.DialogResult.OK;
             resources.ApplyResources(this.buttonSave, "buttonSave");
             this.buttonSave.Name = "buttonSave";
             this.buttonSave.UseVisualStyleBackColor = false;
@@ -328,6 +327,7 @@ namespace IxsaLio
             resources.ApplyResources(this.checkedListBoxParticipants, "checkedListBoxParticipants");
             this.checkedListBoxParticipants.Name = "checkedListBoxParticipants";
             this.checkedListBoxParticipants.UseWaitCursor = true;
+            this.checkedListBoxParticipants.ItemCheck += new System.Windows.Forms.ItemCheckEventHandler(this.checkedListBoxParticipants_ItemCheck);
             // 
             // tabPageSettingsGeneral
             // 
@@ -393,6 +393,7 @@ namespace IxsaLio
             this.buttonScheduler.Name = "buttonScheduler";
             this.buttonScheduler.UseVisualStyleBackColor = true;
             this.buttonScheduler.UseWaitCursor = true;
+            this.buttonScheduler.Click += new System.EventHandler(this.buttonScheduler_Click);
 
             // 
             // progressBarSpinner

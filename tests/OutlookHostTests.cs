@@ -15,36 +15,12 @@ namespace IxsaLio.Tests
     {
         private const string Domain = "localhost:8443";
 
-        private static RibbonButton Button(RibbonBase ribbon, string name)
-        {
-            return AddInHost.Buttons(ribbon).Single(b => b.Name == name);
-        }
-
-        /// <summary>Opens the item's window; the ribbon the stand-in Outlook made for it.</summary>
-        private static RibbonBase Open(AddInHost host, AppointmentItem item)
-        {
-            RibbonBase opened = null;
-            Action<Inspector, RibbonBase> onOpen = (inspector, ribbon) => opened = ribbon;
-            host.InspectorOpened += onOpen;
-            item.Display(false);
-            host.InspectorOpened -= onOpen;
-            return opened;
-        }
-
-        private static AppointmentItem NewItem(AddInHost host, string body = null)
-        {
-            var item = (AppointmentItem)host.Application.CreateItem(OlItemType.olAppointmentItem);
-            item.Subject = "Jour fixe";
-            item.Body = body;
-            return item;
-        }
-
         /// <summary>The calendar's New meeting click: the appointment it opens, once its conference is written.</summary>
         private static AppointmentItem CalendarNewMeeting(AddInHost host)
         {
             AppointmentItem opened = null;
             host.InspectorOpened += (inspector, ribbon) => opened = (AppointmentItem)inspector.CurrentItem;
-            Button(host.ExplorerRibbon, "buttonNewIxsaLioing").PerformClick();
+            TestHost.Button(host.ExplorerRibbon, "buttonNewIxsaLioing").PerformClick();
             Assert.NotNull(opened);
             TestHost.WaitFor(() => Utils.findRoomId(opened.Body, Domain).Length == 16);
             return opened;
@@ -73,7 +49,7 @@ namespace IxsaLio.Tests
         {
             var host = TestHost.Load();
             TestHost.Answer(AddInResources.dlgHeaderSignIn, form => TestHost.Press(form, "OK"));
-            Button(host.ExplorerRibbon, "buttonNewIxsaLioing").PerformClick();
+            TestHost.Button(host.ExplorerRibbon, "buttonNewIxsaLioing").PerformClick();
             Assert.True(Utils.IsUserAuthenticated());
             Assert.Equal(0, host.Application.Inspectors.Count);
         }
@@ -82,22 +58,22 @@ namespace IxsaLio.Tests
         public void AppointmentNewMeetingConvertsAPlainAppointmentAndThenJoins()
         {
             var host = TestHost.SignedIn();
-            var item = NewItem(host, "Agenda");
-            var ribbon = Open(host, item);
-            Assert.False(Button(ribbon, "buttonConferenceOptions").Visible);
+            var item = TestHost.NewItem(host, "Agenda");
+            var ribbon = TestHost.Open(host, item);
+            Assert.False(TestHost.Button(ribbon, "buttonConferenceOptions").Visible);
 
-            Button(ribbon, "buttonNewIxsaLioing").PerformClick();
+            TestHost.Button(ribbon, "buttonNewIxsaLioing").PerformClick();
             TestHost.WaitFor(() => Utils.findRoomId(item.Body, Domain).Length == 16);
             Assert.StartsWith("Agenda\n", item.Body);
             Assert.Equal("Jour fixe", item.Subject);
             Assert.Equal(Properties.Settings.Default.LocationDefaultName, item.Location);
-            Assert.True(Button(ribbon, "buttonConferenceOptions").Visible);
-            Assert.Equal(AddInResources.buttonNewIxsaLioingAlt, Button(ribbon, "buttonNewIxsaLioing").Label);
+            Assert.True(TestHost.Button(ribbon, "buttonConferenceOptions").Visible);
+            Assert.Equal(AddInResources.buttonNewIxsaLioingAlt, TestHost.Button(ribbon, "buttonNewIxsaLioing").Label);
             Assert.Contains("Jour fixe", TestHost.Page(Utils.findRoomId(item.Body, Domain)));
 
             // On the conference the click joins it: no second conference. Mono finds no browser for the link.
             string body = item.Body;
-            var error = Record.Exception(() => Button(Open(host, NewItem(host, body)), "buttonNewIxsaLioing").PerformClick());
+            var error = Record.Exception(() => TestHost.Button(TestHost.Open(host, TestHost.NewItem(host, body)), "buttonNewIxsaLioing").PerformClick());
             Assert.True(error == null || error is Win32Exception, error?.ToString());
             System.Threading.Thread.Sleep(1000);
             Assert.Equal(body, item.Body);
@@ -107,11 +83,11 @@ namespace IxsaLio.Tests
         public void AnotherProvidersInviteIsNotConverted()
         {
             var host = TestHost.SignedIn();
-            var item = NewItem(host, "Teams: https://teams.microsoft.com/l/meetup-join/19%3ameeting");
-            var ribbon = Open(host, item);
+            var item = TestHost.NewItem(host, "Teams: https://teams.microsoft.com/l/meetup-join/19%3ameeting");
+            var ribbon = TestHost.Open(host, item);
             bool noticeShown = false;
             TestHost.Answer(AddInResources.appName, form => { noticeShown = true; form.Close(); });
-            Button(ribbon, "buttonNewIxsaLioing").PerformClick();
+            TestHost.Button(ribbon, "buttonNewIxsaLioing").PerformClick();
             Assert.True(noticeShown);
             Assert.Null(item.Location);
             Assert.Null(item.UserProperties.Find(Utils.USERPROPERTY_KEY));
@@ -142,14 +118,14 @@ namespace IxsaLio.Tests
             var host = TestHost.SignedIn(exchange: true);
             Properties.Settings.Default.testModeratorRightsModel = true;
             Properties.Settings.Default.Save();
-            var listed = NewItem(host);
+            var listed = TestHost.NewItem(host);
             string errors = "";
             listed.Body = Scheduler.getBaseLink(new Scheduler().createNew(listed, ref errors, null).ID);
-            Assert.True(Button(Open(host, listed), "buttonConferenceOptions").Visible);
+            Assert.True(TestHost.Button(TestHost.Open(host, listed), "buttonConferenceOptions").Visible);
 
-            var unlisted = NewItem(host, listed.Body);
+            var unlisted = TestHost.NewItem(host, listed.Body);
             unlisted.UserProperties.Add(Utils.USERPROPERTY_USERLIST, OlUserPropertyType.olText).Value = "[{\"Mail\":\"bob@example.org\",\"Role\":\"owner\"}]";
-            Assert.False(Button(Open(host, unlisted), "buttonConferenceOptions").Visible);
+            Assert.False(TestHost.Button(TestHost.Open(host, unlisted), "buttonConferenceOptions").Visible);
         }
 
         [Fact]
@@ -182,7 +158,7 @@ namespace IxsaLio.Tests
                 try
                 {
                     var host = new AddInHost(typeof(ThisAddIn).Assembly, "Anna Berg", TestHost.Mail, false);
-                    Open(host, NewItem(host));
+                    TestHost.Open(host, TestHost.NewItem(host));
                 }
                 finally
                 {

@@ -3,7 +3,10 @@ using System.Linq;
 using System.Net.Http;
 using System.Threading;
 using System.Windows.Forms;
+using Application = System.Windows.Forms.Application;
 using Newtonsoft.Json.Linq;
+using Microsoft.Office.Interop.Outlook;
+using Microsoft.Office.Tools.Ribbon;
 using OutlookHost;
 using Xunit;
 
@@ -42,6 +45,30 @@ namespace IxsaLio.Tests
             return host;
         }
 
+        public static RibbonButton Button(RibbonBase ribbon, string name)
+        {
+            return AddInHost.Buttons(ribbon).Single(b => b.Name == name);
+        }
+
+        /// <summary>Opens the item's window; the ribbon the stand-in Outlook made for it.</summary>
+        public static RibbonBase Open(AddInHost host, AppointmentItem item)
+        {
+            RibbonBase opened = null;
+            Action<Inspector, RibbonBase> onOpen = (inspector, ribbon) => opened = ribbon;
+            host.InspectorOpened += onOpen;
+            item.Display(false);
+            host.InspectorOpened -= onOpen;
+            return opened;
+        }
+
+        public static AppointmentItem NewItem(AddInHost host, string body = null)
+        {
+            var item = (AppointmentItem)host.Application.CreateItem(OlItemType.olAppointmentItem);
+            item.Subject = "Jour fixe";
+            item.Body = body;
+            return item;
+        }
+
         public static void WaitFor(Func<bool> condition, int seconds = 20)
         {
             for (var end = DateTime.Now.AddSeconds(seconds); !condition(); Thread.Sleep(100))
@@ -49,18 +76,36 @@ namespace IxsaLio.Tests
         }
 
         /// <summary>Answers the next window titled so, on its own thread, with what answer does.</summary>
-        public static Thread Answer(string title, Action<Form> answer)
+        public static void Answer(string title, Action<Form> answer)
         {
-            var thread = new Thread(() =>
+            InThread(() =>
             {
-                Form form = null;
-                WaitFor(() => (form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == title && f.Visible)) != null);
-                Thread.Sleep(300);
+                Form form = Window(title);
                 form.Invoke((MethodInvoker)(() => answer(form)));
             });
-            thread.IsBackground = true;
+        }
+
+        /// <summary>The shown window titled so, once it is there.</summary>
+        public static Form Window(string title)
+        {
+            Form form = null;
+            WaitFor(() => (form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == title && f.Visible)) != null);
+            Thread.Sleep(300);
+            return form;
+        }
+
+        /// <summary>Runs what shows a modal window on its own thread; Join waits for it.</summary>
+        public static Thread InThread(Action action)
+        {
+            var thread = new Thread(() => action()) { IsBackground = true };
             thread.Start();
             return thread;
+        }
+
+        /// <summary>The named control of the form, read or changed on its thread.</summary>
+        public static T On<T>(Form form, string name, Func<Control, T> use)
+        {
+            return (T)form.Invoke(new Func<T>(() => use(form.Controls.Find(name, true).Single())));
         }
 
         public static void Press(Form form, string text)

@@ -1,0 +1,150 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using System.Windows.Forms;
+using IxsaLio.Resources;
+using Microsoft.Office.Interop.Outlook;
+using Newtonsoft.Json.Linq;
+using Microsoft.Office.Tools.Ribbon;
+using OutlookHost;
+using Xunit;
+
+namespace IxsaLio.Tests
+{
+    /// <summary>The Options dialog, opened from the appointment ribbon against the stand-in scheduler.</summary>
+    public class FormSettingsTests
+    {
+        private const string Title = "Optionen";
+
+        /// <summary>An appointment with two recipients that links to a conference (made with that body, by that token).</summary>
+        private static AppointmentItem Conference(AddInHost host, object conference = null, string token = null)
+        {
+            var item = TestHost.NewItem(host);
+            item.Recipients.Add("Bob Roth <bob@example.org>");
+            item.Recipients.Add("Cleo Dorn <cleo@example.org>");
+            string answer = "";
+            string id = conference == null ? new Scheduler().createNew(item, ref answer, null).ID
+                : Scheduler.Send(HttpMethod.Post, "/api/conferences", conference, token, out answer) ? (string)JObject.Parse(answer)["id"] : null;
+            item.Body = "Agenda\n" + Scheduler.getBaseLink(id);
+            return item;
+        }
+
+        /// <summary>Clicks Options on the ribbon; the dialog's thread and the dialog.</summary>
+        private static System.Threading.Thread ShowOptions(RibbonBase ribbon, out Form form)
+        {
+            var dialog = TestHost.InThread(() => TestHost.Button(ribbon, "buttonConferenceOptions").PerformClick());
+            form = TestHost.Window(Title);
+            return dialog;
+        }
+
+        private static string Status(Form form)
+        {
+            return TestHost.On(form, "labelStatus", c => c.Text);
+        }
+
+        private static List<string> Checked(Form form)
+        {
+            return TestHost.On(form, "checkedListBoxParticipants", c => ((CheckedListBox)c).CheckedItems.Cast<string>().ToList());
+        }
+
+        [Fact]
+        public void OptionsLoadFromTheSchedulerAndSaveToIt()
+        {
+            var host = TestHost.SignedIn();
+            var item = Conference(host);
+            string id = Utils.findRoomId(item.Body, "localhost:8443");
+            var scheduler = new Scheduler();
+            string answer = "";
+            scheduler.SetSchedulerOptions(new Scheduler.AppointmentOptions { id = id, joinAllMuted = true, allowGuests = true }, ref answer);
+            scheduler.SetUsers(id, new List<Scheduler.User> { new Scheduler.User { Mail = "bob@example.org", Role = "moderator" } });
+
+            var ribbon = TestHost.Open(host, item);
+            Form form;
+            var dialog = ShowOptions(ribbon, out form);
+            TestHost.WaitFor(() => Status(form) == "" && TestHost.On(form, "buttonSave", c => c.Enabled));
+            Assert.Equal(new[] { "Bob Roth", "Cleo Dorn" }, TestHost.On(form, "checkedListBoxParticipants", c => ((CheckedListBox)c).Items.Cast<string>().ToList()));
+            Assert.Equal(new[] { "Bob Roth" }, Checked(form));
+            Assert.True(TestHost.On(form, "checkBoxJoinAllMuted", c => ((CheckBox)c).Checked));
+
+            TestHost.On(form, "checkedListBoxParticipants", c => { ((CheckedListBox)c).SetItemChecked(0, false); ((CheckedListBox)c).SetItemChecked(1, true); return 0; });
+            TestHost.On(form, "comboBoxAllowedParticipants", c => ((ComboBox)c).SelectedIndex = 2);
+            TestHost.On(form, "checkBoxJoinAllCamerasOff", c => ((CheckBox)c).Checked = true);
+            TestHost.On(form, "cbJoinDirectly", c => ((CheckBox)c).Checked = true);
+            TestHost.On(form, "buttonSave", c => { ((Button)c).PerformClick(); return 0; });
+            dialog.Join();
+
+            TestHost.WaitFor(() => scheduler.GetUsers(id, "moderator").Select(u => u.Mail).SequenceEqual(new[] { "cleo@example.org" }));
+            scheduler.GetSchedulerOptions(id, ref answer);
+            var options = JObject.Parse(answer);
+            Assert.True((bool)options["requireListed"] && (bool)options["joinAllCamerasOff"] && (bool)options["joinAllMuted"]);
+            Assert.False((bool)options["allowGuests"] || (bool)options["requireAuthenticated"]);
+            Properties.Settings.Default.Reload();
+            Assert.True(Properties.Settings.Default.useNamespaceForLinks);
+
+            dialog = ShowOptions(ribbon, out form);
+            TestHost.WaitFor(() => Status(form) == "");
+            Assert.Equal(new[] { "Cleo Dorn" }, Checked(form));
+            TestHost.On(form, "checkBoxJoinAllMuted", c => ((CheckBox)c).Checked = false);
+            TestHost.On(form, "buttonCancel", c => { ((Button)c).PerformClick(); return 0; });
+            dialog.Join();
+            scheduler.GetSchedulerOptions(id, ref answer);
+            Assert.True((bool)JObject.Parse(answer)["joinAllMuted"]);
+        }
+
+        [Fact]
+        public void AnInvalidDomainIsRefusedAndTheDialogStaysOpen()
+        {
+            var host = TestHost.SignedIn();
+            Form form;
+            var dialog = ShowOptions(TestHost.Open(host, Conference(host)), out form);
+            TestHost.WaitFor(() => Status(form) == "");
+            TestHost.On(form, "textBoxServer", c => c.Text = "no domain/here");
+            bool refused = false;
+            TestHost.Answer("", message => { refused = true; message.Close(); });
+            form.BeginInvoke((MethodInvoker)(() => ((Button)form.Controls.Find("buttonSave", true)[0]).PerformClick()));
+            TestHost.WaitFor(() => refused);
+            System.Threading.Thread.Sleep(500);
+            Assert.True((bool)form.Invoke(new System.Func<bool>(() => form.Visible)));
+            Properties.Settings.Default.Reload();
+            Assert.Equal("localhost:8443", Properties.Settings.Default.Domain);
+            TestHost.On(form, "buttonCancel", c => { ((Button)c).PerformClick(); return 0; });
+            dialog.Join();
+        }
+
+        [Fact]
+        public void WithoutEditRightsTheDialogStaysReadOnly()
+        {
+            var host = TestHost.SignedIn();
+            var item = Conference(host, new { subject = "Bobs Runde", users = new[] { new { mail = "bob@example.org", role = "owner" } } },
+                TestHost.Register("bob@example.org"));
+            Form form;
+            var dialog = ShowOptions(TestHost.Open(host, item), out form);
+            TestHost.WaitFor(() => Status(form) == AddInResources.msgNoEditRights);
+            Assert.False(TestHost.On(form, "comboBoxAllowedParticipants", c => c.Enabled));
+            TestHost.On(form, "checkedListBoxParticipants", c => { ((CheckedListBox)c).SetItemChecked(0, true); return 0; });
+            Assert.Empty(Checked(form));
+            TestHost.On(form, "buttonCancel", c => { ((Button)c).PerformClick(); return 0; });
+            dialog.Join();
+        }
+
+        [Fact]
+        public void WithoutAHomeLinkTheMeetingPageIsHiddenAndSignInUsesANamespace()
+        {
+            TestHost.SignedIn();
+            var form = new FormSettings { hideMeetingOptionsPage = true };
+            form.setAppointmentItem(TestHost.NewItem(TestHost.SignedIn(), "Lunch"));
+            var dialog = TestHost.InThread(() => form.ShowDialog());
+            TestHost.Window(Title);
+            Assert.False(TestHost.On(form, "tabControlMeetingOptions", c => ((TabControl)c).TabPages.ContainsKey("tabPageSettingsMeeting")));
+            TestHost.Answer(AddInResources.dlgHeaderNamespace, box =>
+            {
+                box.Controls.OfType<TextBox>().Single().Text = "acme";
+                TestHost.Press(box, "OK");
+            });
+            TestHost.On(form, "btnSignIn", c => { ((Button)c).PerformClick(); return 0; });
+            TestHost.WaitFor(() => TestHost.On(form, "linkLabelDomain", c => c.Text) == "acme");
+            TestHost.On(form, "buttonCancel", c => { ((Button)c).PerformClick(); return 0; });
+            dialog.Join();
+        }
+    }
+}
