@@ -6,7 +6,9 @@ cd "$(dirname "$0")/.."
 server=stubs/SchedulerServer
 rm -f "$server/cert/server.pid"
 bash "$server/start.sh" --dial-in "49 30 1234 5678;49 89 8765 4321" || exit 1
-dotnet test tests/IxsaLio.Tests.csproj
-status=$?
+log=$(mktemp)
+dotnet test tests/IxsaLio.Tests.csproj | tee "$log"
+status=${PIPESTATUS[0]}
+sed -n 's/.*Failed: *\([0-9]*\), Passed: *\([0-9]*\).*/\2 passed, \1 failed/p' "$log"
 [ -f "$server/cert/server.pid" ] && kill "$(cat "$server/cert/server.pid")"
 exit $status
