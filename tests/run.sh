@@ -10,5 +10,6 @@ log=$(mktemp)
 dotnet test tests/IxsaLio.Tests.csproj | tee "$log"
 status=${PIPESTATUS[0]}
 sed -n 's/.*Failed: *\([0-9]*\), Passed: *\([0-9]*\).*/\2 passed, \1 failed/p' "$log"
+rm -f "$log"
 [ -f "$server/cert/server.pid" ] && kill "$(cat "$server/cert/server.pid")"
 exit $status

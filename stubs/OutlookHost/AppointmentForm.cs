@@ -63,7 +63,7 @@ namespace OutlookHost
             table.Controls.Add(control);
         }
 
-        private static Button Command(string text, Action action)
+        internal static Button Command(string text, Action action)
         {
             var button = new Button { Text = text, AutoSize = true };
             button.Click += (s, e) => action();

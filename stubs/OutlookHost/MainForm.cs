@@ -36,9 +36,9 @@ namespace OutlookHost
             bar.Controls.Add(new Label { Text = "Auswahl:", AutoSize = true, Padding = new Padding(0, 6, 0, 0) });
             bar.Controls.Add(start);
             bar.Controls.Add(end);
-            bar.Controls.Add(Command("Neuer Termin", () => ((AppointmentItem)host.Application.CreateItem(OlItemType.olAppointmentItem)).Display(false)));
-            bar.Controls.Add(Command("Öffnen", Open));
-            bar.Controls.Add(Command("Löschen", () => Selected()?.Delete()));
+            bar.Controls.Add(AppointmentForm.Command("Neuer Termin", () => ((AppointmentItem)host.Application.CreateItem(OlItemType.olAppointmentItem)).Display(false)));
+            bar.Controls.Add(AppointmentForm.Command("Öffnen", Open));
+            bar.Controls.Add(AppointmentForm.Command("Löschen", () => Selected()?.Delete()));
             Controls.Add(calendar);
             Controls.Add(bar);
             if (host.ExplorerRibbon != null) Controls.Add(new RibbonBar(host.ExplorerRibbon));
@@ -49,13 +49,6 @@ namespace OutlookHost
             };
             refresh.Tick += (s, e) => Pull();
             refresh.Start();
-        }
-
-        private static Button Command(string text, Action action)
-        {
-            var button = new Button { Text = text, AutoSize = true };
-            button.Click += (s, e) => action();
-            return button;
         }
 
         private AppointmentItem Selected()

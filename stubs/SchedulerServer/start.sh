@@ -7,8 +7,8 @@ here=$(cd "$(dirname "$0")" && pwd)
 up() { (exec 3<>/dev/tcp/127.0.0.1/8443) 2>/dev/null; }
 if up; then echo "scheduler already runs on https://localhost:8443"; exit 0; fi
 mkdir -p "$here/cert"
-if [ ! -s "$here/cert/cert.pem" ]; then
-  openssl req -x509 -newkey rsa:2048 -nodes -days 30 -subj /CN=localhost \
+if [ ! -s "$here/cert/cert.pem" ] || ! openssl x509 -checkend 86400 -noout -in "$here/cert/cert.pem" >/dev/null; then
+  openssl req -x509 -newkey rsa:2048 -nodes -days 30 -subj "/CN=localhost/O=stand-in $(date +%s)" \
     -addext subjectAltName=DNS:localhost,IP:127.0.0.1 \
     -keyout "$here/cert/key.pem" -out "$here/cert/cert.pem" 2>/dev/null
   cert-sync --user "$here/cert/cert.pem" >/dev/null
