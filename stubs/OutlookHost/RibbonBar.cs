@@ -18,7 +18,12 @@ namespace OutlookHost
                 foreach (var button in group.Items.OfType<RibbonButton>())
                 {
                     var control = new Button { AutoSize = true, Height = 36, Tag = button };
-                    control.Click += (s, e) => button.PerformClick();
+                    control.Click += (s, e) =>
+                    {
+                        // As Outlook does, the host outlives an add-in callback that throws.
+                        try { button.PerformClick(); }
+                        catch (System.Exception ex) { MessageBox.Show(ex.Message, button.Label); }
+                    };
                     Controls.Add(control);
                 }
             }
