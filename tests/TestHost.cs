@@ -25,6 +25,8 @@ namespace IxsaLio.Tests
         /// <summary>The add-in, loaded afresh, with its settings at their defaults and nobody signed in.</summary>
         public static AddInHost Load(bool exchange = false)
         {
+            foreach (Form left in Application.OpenForms.Cast<Form>().ToList())
+                left.Invoke((MethodInvoker)left.Close);
             var settings = Properties.Settings.Default;
             foreach (System.Configuration.SettingsProperty property in settings.Properties)
                 settings[property.Name] = Convert.ChangeType(property.DefaultValue, property.PropertyType);

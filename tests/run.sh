@@ -6,6 +6,8 @@ cd "$(dirname "$0")/.."
 server=stubs/SchedulerServer
 rm -f "$server/cert/server.pid"
 bash "$server/start.sh" --dial-in "49 30 1234 5678;49 89 8765 4321" || exit 1
+# The tests start from fresh user settings (a run cut short may leave them half written).
+rm -rf "${XDG_DATA_HOME:-$HOME/.local/share}/Mono development team/IxsaLio.Tests"_*
 log=$(mktemp)
 dotnet test tests/IxsaLio.Tests.csproj | tee "$log"
 status=${PIPESTATUS[0]}
