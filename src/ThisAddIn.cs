@@ -43,16 +43,24 @@ namespace IxsaLio
             string answer;
             if (Scheduler.Send(System.Net.Http.HttpMethod.Post, "/api/register", new { mail, name }, null, out answer))
             {
-                Properties.Settings.Default.Token = (string)JObject.Parse(answer)["token"];
-                Properties.Settings.Default.DefaultAccount = mail;
-                Properties.Settings.Default.userRegistered = true;
-                Properties.Settings.Default.Save();
+                keepSignIn((string)JObject.Parse(answer)["token"], mail);
                 log.Info("Registered at the scheduler: " + mail);
             }
             else if (!silent)
             {
                 MessageBox.Show(AddInResources.textMessageSignInFailed + " " + answer, AddInResources.appName);
             }
+        }
+
+        /// <summary>
+        /// Keeps the token the scheduler gave the user with that mail.
+        /// </summary>
+        internal static void keepSignIn(string token, string mail)
+        {
+            Properties.Settings.Default.Token = token;
+            Properties.Settings.Default.DefaultAccount = mail;
+            Properties.Settings.Default.userRegistered = true;
+            Properties.Settings.Default.Save();
         }
 
         /// <summary>

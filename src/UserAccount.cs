@@ -27,11 +27,8 @@ namespace IxsaLio
                 return;
             }
             JObject login = JObject.Parse(answer);
-            Properties.Settings.Default.Token = (string)login["token"];
             Properties.Settings.Default.subDomain = (string)login["namespace"];
-            Properties.Settings.Default.DefaultAccount = mail;
-            Properties.Settings.Default.userRegistered = true;
-            Properties.Settings.Default.Save();
+            ThisAddIn.keepSignIn((string)login["token"], mail);
             log.Info("Signed in to namespace " + Properties.Settings.Default.subDomain + " as " + mail);
         }
     }

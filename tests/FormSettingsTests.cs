@@ -70,7 +70,7 @@ namespace IxsaLio.Tests
             TestHost.On(form, "comboBoxAllowedParticipants", c => ((ComboBox)c).SelectedIndex = 2);
             TestHost.On(form, "checkBoxJoinAllCamerasOff", c => ((CheckBox)c).Checked = true);
             TestHost.On(form, "cbJoinDirectly", c => ((CheckBox)c).Checked = true);
-            TestHost.On(form, "buttonSave", c => { ((Button)c).PerformClick(); return 0; });
+            TestHost.Click(form, "buttonSave");
             dialog.Join();
 
             TestHost.WaitFor(() => scheduler.GetUsers(id, "moderator").Select(u => u.Mail).SequenceEqual(new[] { "cleo@example.org" }));
@@ -85,7 +85,7 @@ namespace IxsaLio.Tests
             TestHost.WaitFor(() => Status(form) == "");
             Assert.Equal(new[] { "Cleo Dorn" }, Checked(form));
             TestHost.On(form, "checkBoxJoinAllMuted", c => ((CheckBox)c).Checked = false);
-            TestHost.On(form, "buttonCancel", c => { ((Button)c).PerformClick(); return 0; });
+            TestHost.Click(form, "buttonCancel");
             dialog.Join();
             scheduler.GetSchedulerOptions(id, ref answer);
             Assert.True((bool)JObject.Parse(answer)["joinAllMuted"]);
@@ -107,7 +107,7 @@ namespace IxsaLio.Tests
             Assert.True((bool)form.Invoke(new System.Func<bool>(() => form.Visible)));
             Properties.Settings.Default.Reload();
             Assert.Equal("localhost:8443", Properties.Settings.Default.Domain);
-            TestHost.On(form, "buttonCancel", c => { ((Button)c).PerformClick(); return 0; });
+            TestHost.Click(form, "buttonCancel");
             dialog.Join();
         }
 
@@ -123,7 +123,7 @@ namespace IxsaLio.Tests
             Assert.False(TestHost.On(form, "comboBoxAllowedParticipants", c => c.Enabled));
             TestHost.On(form, "checkedListBoxParticipants", c => { ((CheckedListBox)c).SetItemChecked(0, true); return 0; });
             Assert.Empty(Checked(form));
-            TestHost.On(form, "buttonCancel", c => { ((Button)c).PerformClick(); return 0; });
+            TestHost.Click(form, "buttonCancel");
             dialog.Join();
         }
 
@@ -141,9 +141,9 @@ namespace IxsaLio.Tests
                 box.Controls.OfType<TextBox>().Single().Text = "acme";
                 TestHost.Press(box, "OK");
             });
-            TestHost.On(form, "btnSignIn", c => { ((Button)c).PerformClick(); return 0; });
+            TestHost.Click(form, "btnSignIn");
             TestHost.WaitFor(() => TestHost.On(form, "linkLabelDomain", c => c.Text) == "acme");
-            TestHost.On(form, "buttonCancel", c => { ((Button)c).PerformClick(); return 0; });
+            TestHost.Click(form, "buttonCancel");
             dialog.Join();
         }
     }

@@ -30,6 +30,7 @@ namespace IxsaLio.Tests
             var settings = Properties.Settings.Default;
             foreach (System.Configuration.SettingsProperty property in settings.Properties)
                 settings[property.Name] = Convert.ChangeType(property.DefaultValue, property.PropertyType);
+            // Registered while the explorer ribbon loads, so that its load does not sign in in the background.
             settings.userRegistered = true;
             settings.Save();
             var host = new AddInHost(typeof(ThisAddIn).Assembly, "Anna Berg", Mail, exchange);
@@ -108,6 +109,12 @@ namespace IxsaLio.Tests
         public static T On<T>(Form form, string name, Func<Control, T> use)
         {
             return (T)form.Invoke(new Func<T>(() => use(form.Controls.Find(name, true).Single())));
+        }
+
+        /// <summary>Clicks the named button of the form on its thread.</summary>
+        public static void Click(Form form, string name)
+        {
+            On(form, name, c => { ((Button)c).PerformClick(); return 0; });
         }
 
         public static void Press(Form form, string text)
