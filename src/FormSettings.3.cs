@@ -98,6 +98,7 @@ namespace IxsaLio
                 SaveSettings();
                 IxsaLio.Properties.Settings.Default.Save();
 
+                this.DialogResult = DialogResult.OK;
                 this.Dispose();
                 log.Debug("Option dialog saved");
             }

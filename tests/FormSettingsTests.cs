@@ -29,10 +29,21 @@ namespace IxsaLio.Tests
             return item;
         }
 
-        /// <summary>Clicks Options on the ribbon; the dialog's thread and the dialog.</summary>
-        private static System.Threading.Thread ShowOptions(RibbonBase ribbon, out Form form)
+        /// <summary>Whether the appointment's window took clicks again once the dialog shown from it was gone.</summary>
+        private static bool windowEnabled;
+
+        /// <summary>Opens the item's window, as the stand-in Outlook shows it, and clicks Options there; the window's thread and the dialog.</summary>
+        private static System.Threading.Thread ShowOptions(AddInHost host, AppointmentItem item, out Form form)
         {
-            var dialog = TestHost.InThread(() => TestHost.Button(ribbon, "buttonConferenceOptions").PerformClick());
+            var ribbon = TestHost.Open(host, item);
+            var dialog = TestHost.InThread(() =>
+            {
+                var window = new AppointmentForm(item.GetInspector, ribbon);
+                window.Show();
+                TestHost.Button(ribbon, "buttonConferenceOptions").PerformClick();
+                windowEnabled = window.Enabled;
+                window.Close();
+            });
             form = TestHost.Window(Title);
             return dialog;
         }
@@ -58,9 +69,8 @@ namespace IxsaLio.Tests
             scheduler.SetSchedulerOptions(new Scheduler.AppointmentOptions { id = id, joinAllMuted = true, allowGuests = true }, ref answer);
             scheduler.SetUsers(id, new List<Scheduler.User> { new Scheduler.User { Mail = "bob@example.org", Role = "moderator" } });
 
-            var ribbon = TestHost.Open(host, item);
             Form form;
-            var dialog = ShowOptions(ribbon, out form);
+            var dialog = ShowOptions(host, item, out form);
             TestHost.WaitFor(() => Status(form) == "" && TestHost.On(form, "buttonSave", c => c.Enabled));
             Assert.Equal(new[] { "Bob Roth", "Cleo Dorn" }, TestHost.On(form, "checkedListBoxParticipants", c => ((CheckedListBox)c).Items.Cast<string>().ToList()));
             Assert.Equal(new[] { "Bob Roth" }, Checked(form));
@@ -72,6 +82,7 @@ namespace IxsaLio.Tests
             TestHost.On(form, "cbJoinDirectly", c => ((CheckBox)c).Checked = true);
             TestHost.Click(form, "buttonSave");
             dialog.Join();
+            Assert.True(windowEnabled);
 
             TestHost.WaitFor(() => scheduler.GetUsers(id, "moderator").Select(u => u.Mail).SequenceEqual(new[] { "cleo@example.org" }));
             scheduler.GetSchedulerOptions(id, ref answer);
@@ -81,7 +92,7 @@ namespace IxsaLio.Tests
             Properties.Settings.Default.Reload();
             Assert.True(Properties.Settings.Default.useNamespaceForLinks);
 
-            dialog = ShowOptions(ribbon, out form);
+            dialog = ShowOptions(host, item, out form);
             TestHost.WaitFor(() => Status(form) == "");
             Assert.Equal(new[] { "Cleo Dorn" }, Checked(form));
             TestHost.On(form, "checkBoxJoinAllMuted", c => ((CheckBox)c).Checked = false);
@@ -96,7 +107,7 @@ namespace IxsaLio.Tests
         {
             var host = TestHost.SignedIn();
             Form form;
-            var dialog = ShowOptions(TestHost.Open(host, Conference(host)), out form);
+            var dialog = ShowOptions(host, Conference(host), out form);
             TestHost.WaitFor(() => Status(form) == "");
             TestHost.On(form, "textBoxServer", c => c.Text = "no domain/here");
             bool refused = false;
@@ -118,7 +129,7 @@ namespace IxsaLio.Tests
             var item = Conference(host, new { subject = "Bobs Runde", users = new[] { new { mail = "bob@example.org", role = "owner" } } },
                 TestHost.Register("bob@example.org"));
             Form form;
-            var dialog = ShowOptions(TestHost.Open(host, item), out form);
+            var dialog = ShowOptions(host, item, out form);
             TestHost.WaitFor(() => Status(form) == AddInResources.msgNoEditRights);
             Assert.False(TestHost.On(form, "comboBoxAllowedParticipants", c => c.Enabled));
             TestHost.On(form, "checkedListBoxParticipants", c => { ((CheckedListBox)c).SetItemChecked(0, true); return 0; });
