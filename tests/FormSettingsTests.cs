@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using IxsaLio.Resources;
 using Microsoft.Office.Interop.Outlook;
 using Newtonsoft.Json.Linq;
-using Microsoft.Office.Tools.Ribbon;
 using OutlookHost;
 using Xunit;
 
