@@ -45,9 +45,9 @@ namespace IxsaLio
             // Collapsing to the end places the new section after any text the user already wrote.
             selection.Collapse(Microsoft.Office.Interop.Word.WdCollapseDirection.wdCollapseEnd);
 
-            // schedulerResponse is dereferenced here, before the null check further down, so a
-            // null response throws here and that check never sees null.
-            var scheduler = schedulerResponse.ID;
+            // A null response gives no room ID; the null check further down then writes the
+            // no-dial-in text.
+            var scheduler = schedulerResponse?.ID;
 
             string bodyheader = IxsaLio.Resources.AddInResources.textBodyHeader;
             string bodymessagephone = IxsaLio.Resources.AddInResources.textBodyMessagePhone;
@@ -137,7 +137,7 @@ namespace IxsaLio
                     selection.MoveDown(Microsoft.Office.Interop.Word.WdUnits.wdLine, Type.Missing, Type.Missing);
 
                     selection.InsertAfter("\n");
-                    selection.InsertAfter(IxsaLio.Resources.AddInResources.textBodyModPin);
+                    selection.InsertAfter(IxsaLio.Resources.AddInResources.textBodyModPin + " " + schedulerResponse.moderatorpin);
 
                     selection.MoveDown(Microsoft.Office.Interop.Word.WdUnits.wdLine, Type.Missing, Type.Missing);
 

@@ -31,6 +31,7 @@ namespace IxsaLio.Tests
             Assert.Contains(AddInResources.textBodyConferenceLink + " <https://localhost:8443/abcdefghijkl1234>", item.Body);
             Assert.Contains("+49 30 1234 <tel:+49301234,,5678# >", item.Body);
             Assert.Contains(AddInResources.textBodyModPinIntro, item.Body);
+            Assert.Contains(AddInResources.textBodyModPin + " 98765", item.Body);
             Assert.Contains(AddInResources.textBodyPin + " 5678", item.Body);
             Assert.DoesNotContain(AddInResources.textBodyNoPhoneDialin, item.Body);
             Assert.Equal("abcdefghijkl1234", Utils.findRoomId(item.Body, "localhost:8443"));
@@ -44,6 +45,7 @@ namespace IxsaLio.Tests
             Assert.DoesNotContain(AddInResources.textBodyPin, item.Body);
             Assert.Contains("https://example.org/datenschutz <https://example.org/datenschutz>", item.Body);
             Assert.Contains(AddInResources.textMessageSchedulerWeb + " <https://localhost:8443>", item.Body);
+            Assert.Contains(AddInResources.textBodyNoPhoneDialin, Print(null).Body);
         }
     }
 }
