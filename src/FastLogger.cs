@@ -21,8 +21,8 @@ namespace IxsaLio
             if (Properties.Settings.Default.LogEnabled)
             {
                 isEnabled = true;
-                initialize();
             }
+            initialize();
         }
 
         /// <summary>
@@ -30,9 +30,9 @@ namespace IxsaLio
         /// </summary>
         public void initialize()
         {
-            // The guard keeps log4net unconfigured when logging is off, even if this is called
-            // directly.
-            if (isEnabled)
+            // The guard keeps log4net unconfigured when both kinds of logging are off, even if
+            // this is called directly.
+            if (isEnabled || isDebugEnabled)
             {
                 XmlConfigurator.Configure();
             }

@@ -471,6 +471,10 @@ namespace IxsaLio
 
                                 }));
                             }
+                            else
+                            {
+                                setLoadingIndicator("", false);
+                            }
 
                         }
                         else

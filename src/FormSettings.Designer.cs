@@ -468,7 +468,7 @@ namespace IxsaLio
             this.groupBoxMeetingOptions.Text = Globals.ThisAddIn.getElementTranslation("settings", "groupBoxMeetingOptions");
             this.checkCheckMailAdresses.Text = Globals.ThisAddIn.getElementTranslation("settings", "checkCheckMailAdresses");
             this.checkBoxJoinAllMuted.Text = Globals.ThisAddIn.getElementTranslation("settings", "checkBoxJoinAllMuted");
-            this.checkBoxE2EEncryption.Text = Globals.ThisAddIn.getElementTranslation("settings", "labelE2EE");
+            this.labelNoteE2EE.Text = Globals.ThisAddIn.getElementTranslation("settings", "labelE2EE");
             this.checkBoxJoinAllCamerasOff.Text = Globals.ThisAddIn.getElementTranslation("settings", "checkBoxJoinAllCamerasOff");
             this.labelParticipants.Text = Globals.ThisAddIn.getElementTranslation("settings", "labelParticipants");
             this.labelModerators.Text = Globals.ThisAddIn.getElementTranslation("settings", "labelModerators");
