@@ -74,7 +74,7 @@ namespace IxsaLio
             this.buttonSave.Name = "buttonSave";
             this.buttonSave.UseVisualStyleBackColor = false;
             this.buttonSave.UseWaitCursor = true;
-            this.buttonSave.Click += new System.EventHandler(this.button1_Click);
+            this.buttonSave.Click += new System.EventHandler(this.buttonSave_Click);
             // 
             // buttonCancel
             // 
@@ -83,7 +83,7 @@ namespace IxsaLio
             this.buttonCancel.Name = "buttonCancel";
             this.buttonCancel.UseVisualStyleBackColor = true;
             this.buttonCancel.UseWaitCursor = true;
-            this.buttonCancel.Click += new System.EventHandler(this.button2_Click);
+            this.buttonCancel.Click += new System.EventHandler(this.buttonCancel_Click);
             // 
             // Settings
             // 
@@ -197,7 +197,7 @@ namespace IxsaLio
             resources.ApplyResources(this.labelNoteE2EE, "labelNoteE2EE");
             this.labelNoteE2EE.Name = "labelNoteE2EE";
             this.labelNoteE2EE.UseWaitCursor = true;
-            this.labelNoteE2EE.Click += new System.EventHandler(this.label3_Click);
+            this.labelNoteE2EE.Click += new System.EventHandler(this.labelNoteE2EE_Click);
             // 
             // label3
             // 
@@ -385,7 +385,7 @@ namespace IxsaLio
             this.cbJoinDirectly.Name = "cbJoinDirectly";
             this.cbJoinDirectly.UseVisualStyleBackColor = true;
             this.cbJoinDirectly.UseWaitCursor = true;
-            this.cbJoinDirectly.CheckedChanged += new System.EventHandler(this.checkBox2_CheckedChanged);
+            this.cbJoinDirectly.CheckedChanged += new System.EventHandler(this.cbJoinDirectly_CheckedChanged);
             // 
             // buttonScheduler
             // 

@@ -76,7 +76,7 @@ namespace IxsaLio
             }
         }
 
-        private void button2_Click(object sender, EventArgs e)
+        private void buttonCancel_Click(object sender, EventArgs e)
         {
             try
             {
@@ -89,7 +89,7 @@ namespace IxsaLio
             }
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void buttonSave_Click(object sender, EventArgs e)
         {
             try
             {
@@ -146,7 +146,7 @@ namespace IxsaLio
                 }
                 else
                 {
-                    // This is caught in button1_Click, so the dialog stays open and the settings
+                    // This is caught in buttonSave_Click, so the dialog stays open and the settings
                     // are not saved to disk. LogEnabled and useNamespaceForLinks have already been
                     // changed in memory by this point.
                     throw new InvalidOperationException("The domain entered is not valid.\n\nPlease specify a domain in the format 'your.domain.tld', 'yourdomain.tld' or similar.");
@@ -300,7 +300,7 @@ namespace IxsaLio
             }
         }
 
-        private void label3_Click(object sender, EventArgs e)
+        private void labelNoteE2EE_Click(object sender, EventArgs e)
         {
 
         }
@@ -341,7 +341,7 @@ namespace IxsaLio
 
         }
 
-        private void checkBox2_CheckedChanged(object sender, EventArgs e)
+        private void cbJoinDirectly_CheckedChanged(object sender, EventArgs e)
         {
 
         }
