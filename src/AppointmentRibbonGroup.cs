@@ -91,9 +91,9 @@ namespace IxsaLio
                     {
                         // The yes/no user property marks the appointment as set up by the add-in.
                         // If it cannot be stored, this is only logged and setup still continues.
-                        Microsoft.Office.Interop.Outlook.UserProperty myUserProperties_temp = appointmentItem.UserProperties.Add(Utils.USERPROPERTY_KEY,
+                        Microsoft.Office.Interop.Outlook.UserProperty property = appointmentItem.UserProperties.Add(Utils.USERPROPERTY_KEY,
                             Microsoft.Office.Interop.Outlook.OlUserPropertyType.olYesNo, Type.Missing, Type.Missing);
-                        myUserProperties_temp.Value = true;
+                        property.Value = true;
                     }
                     catch
                     {
@@ -115,31 +115,31 @@ namespace IxsaLio
                     if (Properties.Settings.Default.useNamespaceForLinks == true || link.Length <= 20)
                     {
                         Utils.RunInThread(delegate() {
-                            var ActiveConfLink =
+                            var activeConfLink =
                             "https://" + Properties.Settings.Default.Domain + Scheduler.pathAPIJoin + roomId;
                             if (Properties.Settings.Default.useNamespaceForLinks)
                             {
-                                var S = new Scheduler();
-                                S.switchToUserMail(getOrganizerMail(appointmentItem));
-                                var GetConferenceLink = S.GetConferenceLink(roomId);
+                                var scheduler = new Scheduler();
+                                scheduler.switchToUserMail(getOrganizerMail(appointmentItem));
+                                var conferenceLink = scheduler.GetConferenceLink(roomId);
                                 // The scheduler's link replaces the built one only if it is longer
                                 // than 10 characters; otherwise the domain-based link is kept.
-                                if (GetConferenceLink != null && GetConferenceLink.Length > 10 &&
+                                if (conferenceLink != null && conferenceLink.Length > 10 &&
                                     Properties.Settings.Default.useNamespaceForLinks)
                                 {
-                                    ActiveConfLink = GetConferenceLink;
+                                    activeConfLink = conferenceLink;
                                 }
                             }
                             // Only absolute http or https addresses reach Process.Start, so body
                             // text that is a path or another protocol is never handed to the
                             // shell.
-                            if (isWebLink(ActiveConfLink))
+                            if (isWebLink(activeConfLink))
                             {
-                                System.Diagnostics.Process.Start(ActiveConfLink);
+                                System.Diagnostics.Process.Start(activeConfLink);
                             }
                             else
                             {
-                                log.Info("Conference link not opened, no http(s) address: " + ActiveConfLink);
+                                log.Info("Conference link not opened, no http(s) address: " + activeConfLink);
                             }
                         });
                     }
@@ -240,7 +240,7 @@ namespace IxsaLio
                     return;
                 }
 
-                inviteType = (InviteFormatter.InviteType)Utils.GetInviteType(appointmentItem);
+                inviteType = Utils.GetInviteType(appointmentItem);
                 log.Info("Appointment InviteType opened: " + inviteType);
 
                 Microsoft.Office.Interop.Outlook.UserProperty myUserProperties = appointmentItem.UserProperties.Find(Utils.USERPROPERTY_KEY,
@@ -279,20 +279,20 @@ namespace IxsaLio
                             Type.Missing);
                         if(userlist != null)
                         {
-                            List<Scheduler.User> obj = JsonConvert.DeserializeObject<List<Scheduler.User>>(userlist.Value);
-                            if(obj != null && obj.Count > 0)
+                            List<Scheduler.User> listedUsers = JsonConvert.DeserializeObject<List<Scheduler.User>>(userlist.Value);
+                            if(listedUsers != null && listedUsers.Count > 0)
                             {
                                 // For an Exchange user, Address is not an SMTP address, so the
                                 // primary SMTP address is used whenever an Exchange user is
                                 // available.
-                                var userSMTP = Globals.ThisAddIn.Application.Session.CurrentUser.AddressEntry;
-                                var userEx = userSMTP.GetExchangeUser();
-                                string mailAddress = userSMTP.Address.ToString();
+                                var currentUser = Globals.ThisAddIn.Application.Session.CurrentUser.AddressEntry;
+                                var userEx = currentUser.GetExchangeUser();
+                                string mailAddress = currentUser.Address.ToString();
                                 if (userEx != null)
                                 {
                                     mailAddress = userEx.PrimarySmtpAddress;
                                 }
-                                if(obj.Find(User => User.Mail == mailAddress) != null)
+                                if(listedUsers.Find(User => User.Mail == mailAddress) != null)
                                 {
                                     buttonConferenceOptions.Visible = true;
                                 }
@@ -307,12 +307,12 @@ namespace IxsaLio
                     buttonConferenceOptions.Visible = true;
                     Utils.RunInThread(delegate() {
                         string errors ="";
-                        var S = new Scheduler();
+                        var scheduler = new Scheduler();
                         // The scheduler is switched to the organizer's address before the
                         // conference is created, so the conference belongs to the organizer rather
                         // than the current user.
-                        S.switchToUserMail(getOrganizerMail(appointmentItem));
-                        var result = S.createNew(appointmentItem, ref errors, null);
+                        scheduler.switchToUserMail(getOrganizerMail(appointmentItem));
+                        var result = scheduler.createNew(appointmentItem, ref errors, null);
                         if (result != null)
                         {
                             InviteFormatter.printAppointmentBody(appointmentItem, result);
@@ -340,8 +340,8 @@ namespace IxsaLio
                         Utils.RunInThread(delegate ()
                         {
                             string errors = "";
-                            var S = new Scheduler();
-                            S.switchToUserMail(getOrganizerMail(appointmentItem));
+                            var scheduler = new Scheduler();
+                            scheduler.switchToUserMail(getOrganizerMail(appointmentItem));
                             var id = appointmentItem.UserProperties.Find(Utils.USERPROPERTY_KEY,
                                 Type.Missing);
                             string roomId = Utils.findRoomId(appointmentItem.Body, Properties.Settings.Default.Domain);
@@ -350,20 +350,18 @@ namespace IxsaLio
                             // holds a room ID longer than 10 characters.
                             if ((id != null && id.Value != null) || roomId.Length > 10)
                             {
-                                string id2 = (id != null && id.Value != null) ? Convert.ToString(id.Value) : null;
-                                id2 = roomId;
                                 // The scheduler save only runs for a room ID longer than 10
                                 // characters that the scheduler reports as editable.
-                                if (id2 != null && id2.Length > 10 && S.canEdit(id2))
+                                if (roomId != null && roomId.Length > 10 && scheduler.canEdit(roomId))
                                 {
-                                    if (S.Save(appointmentItem, ref errors, null))
+                                    if (scheduler.Save(appointmentItem, ref errors, null))
                                     {
                                         var response = System.Text.Json.JsonDocument.Parse(errors);
                                     }
                                 }
                                 else
                                 {
-                                    log.Debug("AppointmentSaved error due to improper id or failed CanEdit " + (id2 == null ? "null" : id2.ToString()));
+                                    log.Debug("AppointmentSaved error due to improper id or failed CanEdit " + (roomId == null ? "null" : roomId));
                                 }
                             }
                         });
@@ -419,12 +417,12 @@ namespace IxsaLio
 
                 Utils.RunInThread(delegate ()
                 {
-                    var S = new Scheduler();
+                    var scheduler = new Scheduler();
                     if (organiserMailAddress != null)
                     {
-                        S.switchToUserMail(organiserMailAddress);
+                        scheduler.switchToUserMail(organiserMailAddress);
                     }
-                    var success = S.DeleteConference(roomId);
+                    var success = scheduler.DeleteConference(roomId);
                     if (success)
                     {
                         log.Info("AppointmentItem delete success: " + roomId);
@@ -452,7 +450,7 @@ namespace IxsaLio
                 myInspector = (Microsoft.Office.Interop.Outlook.Inspector)this.Context;
                 appointmentItem = myInspector.CurrentItem as Microsoft.Office.Interop.Outlook.AppointmentItem;
 
-                Microsoft.Office.Interop.Outlook.Application Outlook = Globals.ThisAddIn.Application;
+                Microsoft.Office.Interop.Outlook.Application olApp = Globals.ThisAddIn.Application;
 
                 // Without an organizer the result stays false.
                 if (appointmentItem.GetOrganizer() != null)
@@ -462,12 +460,12 @@ namespace IxsaLio
                     if (exUser != null)
                     {
                         mailAddress = exUser.PrimarySmtpAddress;
-                        Microsoft.Office.Interop.Outlook.Recipient recipient = Outlook.Session.CreateRecipient(exUser.Name);
+                        Microsoft.Office.Interop.Outlook.Recipient recipient = olApp.Session.CreateRecipient(exUser.Name);
                         if (recipient.Resolve())
                         {
                             try
                             {
-                                Microsoft.Office.Interop.Outlook.Folder folder = Outlook.Session.GetSharedDefaultFolder(
+                                Microsoft.Office.Interop.Outlook.Folder folder = olApp.Session.GetSharedDefaultFolder(
                                     recipient,
                                     Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderCalendar) as Microsoft.Office.Interop.Outlook.Folder;
                                 // No test item is created when the calendar's current view locks
@@ -494,14 +492,12 @@ namespace IxsaLio
                         {
                             mailAddress = exUser.PrimarySmtpAddress;
                         }
-                        string ignored = "";
-                        foreach (Microsoft.Office.Interop.Outlook.Account item in Outlook.Session.Accounts)
+                        foreach (Microsoft.Office.Interop.Outlook.Account item in olApp.Session.Accounts)
                         {
-                            ignored += item.SmtpAddress + "\n";
                             if (mailAddress.ToLower().Contains(item.SmtpAddress.ToLower()))
                             {
                                 optionsEnabled = true;
-                                log.Info("Successfully identified account of SendUser of invite " + (string)item.SmtpAddress);
+                                log.Info("Successfully identified account of SendUser of invite " + item.SmtpAddress);
                             }
                         }
                     }
