@@ -100,7 +100,6 @@ namespace IxsaLio
                 Account sendingAccount = appointmentItem.SendUsingAccount;
                 if (sendingAccount != null)
                 {
-                    var sendingAccountType = sendingAccount.GetType();
                     if (sendingAccount != null)
                     {
                         // try to add sender
@@ -332,13 +331,13 @@ namespace IxsaLio
                             // responseOk never changes after this point, so the option block
                             // always runs once parsing has succeeded.
                             bool responseOk = true;
-                            dynamic stuff;
+                            dynamic options;
                             try
                             {
                                 // A parse failure stops the worker here. The wait cursor is
                                 // cleared first, because the clearing at the end of the worker is
                                 // never reached after this return.
-                                stuff = JsonConvert.DeserializeObject(response);
+                                options = JsonConvert.DeserializeObject(response);
                             }
                             catch (System.Exception ex)
                             {
@@ -356,48 +355,48 @@ namespace IxsaLio
                                 // Each control is set through Invoke because this code runs off
                                 // the UI thread. A flag the server leaves out keeps the control's
                                 // current value.
-                                if (stuff.allowGuests != null)
-                                    checkBoxAllowGuests.Invoke((System.Action)(() => checkBoxAllowGuests.Checked = ((bool)stuff.allowGuests == true)));
-                                if (stuff.sendGuestsToLobby != null)
-                                    checkBoxGuestsStartInLobby.Invoke((System.Action)(() => checkBoxGuestsStartInLobby.Checked = ((bool)stuff.sendGuestsToLobby == true)));
+                                if (options.allowGuests != null)
+                                    checkBoxAllowGuests.Invoke((System.Action)(() => checkBoxAllowGuests.Checked = ((bool)options.allowGuests == true)));
+                                if (options.sendGuestsToLobby != null)
+                                    checkBoxGuestsStartInLobby.Invoke((System.Action)(() => checkBoxGuestsStartInLobby.Checked = ((bool)options.sendGuestsToLobby == true)));
 
-                                if (stuff.sendUsersToLobby != null)
-                                    checkBoxUsersStartInLobby.Invoke((System.Action)(() => checkBoxUsersStartInLobby.Checked = ((bool)stuff.sendUsersToLobby == true)));
-                                if (stuff.startE2EEncrypted != null)
-                                    checkBoxE2EEncryption.Invoke((System.Action)(() => checkBoxE2EEncryption.Checked = ((bool)stuff.startE2EEncrypted == true)));
-                                if (stuff.requireListed != null)
-                                    checkCheckMailAdresses.Invoke((System.Action)(() => checkCheckMailAdresses.Checked = ((bool)stuff.requireListed == true)));
+                                if (options.sendUsersToLobby != null)
+                                    checkBoxUsersStartInLobby.Invoke((System.Action)(() => checkBoxUsersStartInLobby.Checked = ((bool)options.sendUsersToLobby == true)));
+                                if (options.startE2EEncrypted != null)
+                                    checkBoxE2EEncryption.Invoke((System.Action)(() => checkBoxE2EEncryption.Checked = ((bool)options.startE2EEncrypted == true)));
+                                if (options.requireListed != null)
+                                    checkCheckMailAdresses.Invoke((System.Action)(() => checkCheckMailAdresses.Checked = ((bool)options.requireListed == true)));
 
-                                if (stuff.joinAllMuted != null)
-                                    checkBoxJoinAllMuted.Invoke((System.Action)(() => checkBoxJoinAllMuted.Checked = ((bool)stuff.joinAllMuted == true)));
+                                if (options.joinAllMuted != null)
+                                    checkBoxJoinAllMuted.Invoke((System.Action)(() => checkBoxJoinAllMuted.Checked = ((bool)options.joinAllMuted == true)));
 
-                                if (stuff.joinAllCamerasOff != null)
-                                    checkBoxJoinAllCamerasOff.Invoke((System.Action)(() => checkBoxJoinAllCamerasOff.Checked = ((bool)stuff.joinAllCamerasOff == true)));
+                                if (options.joinAllCamerasOff != null)
+                                    checkBoxJoinAllCamerasOff.Invoke((System.Action)(() => checkBoxJoinAllCamerasOff.Checked = ((bool)options.joinAllCamerasOff == true)));
 
                                 // The server sends a disable flag but the check box shows the
                                 // enabled state, so the value is inverted. A missing flag counts
                                 // as enabled.
-                                if (stuff.disableChat != null)
-                                    checkBoxEnableChat.Invoke((System.Action)(() => checkBoxEnableChat.Checked = ((bool)stuff.disableChat == false)));
+                                if (options.disableChat != null)
+                                    checkBoxEnableChat.Invoke((System.Action)(() => checkBoxEnableChat.Checked = ((bool)options.disableChat == false)));
                                 else
                                     checkBoxEnableChat.Invoke((System.Action)(() => checkBoxEnableChat.Checked = true));
-                                if (stuff.disableReactions != null)
-                                    checkBoxEnableReactions.Invoke((System.Action)(() => checkBoxEnableReactions.Checked = ((bool)stuff.disableReactions == false)));
+                                if (options.disableReactions != null)
+                                    checkBoxEnableReactions.Invoke((System.Action)(() => checkBoxEnableReactions.Checked = ((bool)options.disableReactions == false)));
                                 else
                                     checkBoxEnableReactions.Invoke((System.Action)(() => checkBoxEnableReactions.Checked = true));
 
-                                if (stuff.allowGuests != null && stuff.requireListed != null && stuff.requireAuthenticated != null)
+                                if (options.allowGuests != null && options.requireListed != null && options.requireAuthenticated != null)
                                     this.Invoke((System.Action)(() =>
                                     {
                                         // Index mapping for the allowed participants combo box: 3
                                         // means listed and authenticated, 2 means listed only, 1
                                         // means authenticated only, 0 is every other combination,
                                         // including any case with guests allowed.
-                                        if (stuff.requireListed == true && stuff.requireAuthenticated == true && stuff.allowGuests == false)
+                                        if (options.requireListed == true && options.requireAuthenticated == true && options.allowGuests == false)
                                             comboBoxAllowedParticipants.SelectedIndex = 3;
-                                        else if (stuff.requireListed == true && stuff.requireAuthenticated == false && stuff.allowGuests == false)
+                                        else if (options.requireListed == true && options.requireAuthenticated == false && options.allowGuests == false)
                                             comboBoxAllowedParticipants.SelectedIndex = 2;
-                                        else if (stuff.requireListed == false && stuff.requireAuthenticated == true && stuff.allowGuests == false)
+                                        else if (options.requireListed == false && options.requireAuthenticated == true && options.allowGuests == false)
                                             comboBoxAllowedParticipants.SelectedIndex = 1;
                                         else comboBoxAllowedParticipants.SelectedIndex = 0;
                                     }));
@@ -406,15 +405,15 @@ namespace IxsaLio
                                 // Users in the lobby with guests not in the lobby matches no
                                 // branch and stays at 0. Example: users false and guests true
                                 // gives 1.
-                                if (stuff.allowGuests != null && stuff.requireListed != null && stuff.sendUsersToLobby != null && stuff.sendGuestsToLobby != null)
+                                if (options.allowGuests != null && options.requireListed != null && options.sendUsersToLobby != null && options.sendGuestsToLobby != null)
                                 {
                                     int idx = 0;
-                                    if (stuff.sendUsersToLobby == false && stuff.sendGuestsToLobby == false)
+                                    if (options.sendUsersToLobby == false && options.sendGuestsToLobby == false)
                                         idx = 0;
                                     else {
-                                        if (stuff.sendUsersToLobby == false && stuff.sendGuestsToLobby == true)
+                                        if (options.sendUsersToLobby == false && options.sendGuestsToLobby == true)
                                             idx = 1;
-                                        else if (stuff.sendUsersToLobby == true && stuff.sendGuestsToLobby == true)
+                                        else if (options.sendUsersToLobby == true && options.sendGuestsToLobby == true)
                                                 idx = 2;
                                     }
 

@@ -47,7 +47,7 @@ namespace IxsaLio
 
             // A null response gives no room ID; the null check further down then writes the
             // no-dial-in text.
-            var scheduler = schedulerResponse?.ID;
+            var roomId = schedulerResponse?.ID;
 
             string bodyheader = IxsaLio.Resources.AddInResources.textBodyHeader;
             string bodymessagephone = IxsaLio.Resources.AddInResources.textBodyMessagePhone;
@@ -85,7 +85,7 @@ namespace IxsaLio
             selection.Font.Size = fontSizeDefault;
 
             //MAIN BODY
-            var link = Scheduler.getBaseLink(scheduler);
+            var link = Scheduler.getBaseLink(roomId);
             wordDoc.Hyperlinks.Add(selection.Range, link, oMissing, oMissing, IxsaLio.Resources.AddInResources.textBodyConferenceLink, oMissing);
             selection.Font.Bold = 0;
 
