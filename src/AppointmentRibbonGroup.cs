@@ -352,7 +352,7 @@ namespace IxsaLio
                             {
                                 // The scheduler save only runs for a room ID longer than 10
                                 // characters that the scheduler reports as editable.
-                                if (roomId != null && roomId.Length > 10 && scheduler.canEdit(roomId))
+                                if (roomId.Length > 10 && scheduler.canEdit(roomId))
                                 {
                                     if (scheduler.Save(appointmentItem, ref errors, null))
                                     {
@@ -361,7 +361,7 @@ namespace IxsaLio
                                 }
                                 else
                                 {
-                                    log.Debug("AppointmentSaved error due to improper id or failed CanEdit " + (roomId == null ? "null" : roomId));
+                                    log.Debug("AppointmentSaved error due to improper id or failed CanEdit " + roomId);
                                 }
                             }
                         });
