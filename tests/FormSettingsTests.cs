@@ -15,12 +15,12 @@ namespace IxsaLio.Tests
     {
         private const string Title = "Optionen";
 
-        /// <summary>An appointment with two recipients that links to a conference (made with that body, by that token).</summary>
-        private static AppointmentItem Conference(AddInHost host, object conference = null, string token = null)
+        /// <summary>An appointment with those attendees (else Bob and Cleo) that links to a conference (made with that body, by that token).</summary>
+        private static AppointmentItem Conference(AddInHost host, object conference = null, string token = null, params string[] attendees)
         {
             var item = TestHost.NewItem(host);
-            item.Recipients.Add("Bob Roth <bob@example.org>");
-            item.Recipients.Add("Cleo Dorn <cleo@example.org>");
+            foreach (string attendee in attendees.Length > 0 ? attendees : new[] { "Bob Roth <bob@example.org>", "Cleo Dorn <cleo@example.org>" })
+                item.Recipients.Add(attendee);
             string answer = "";
             string id = conference == null ? new Scheduler().createNew(item, ref answer, null).ID
                 : Scheduler.Send(HttpMethod.Post, "/api/conferences", conference, token, out answer) ? (string)JObject.Parse(answer)["id"] : null;
@@ -99,6 +99,24 @@ namespace IxsaLio.Tests
             dialog.Join();
             scheduler.GetSchedulerOptions(id, ref answer);
             Assert.True((bool)JObject.Parse(answer)["joinAllMuted"]);
+        }
+
+        [Fact]
+        public void ALoneAttendeeIsListedAndNeverMadeOwner()
+        {
+            var host = TestHost.SignedIn();
+            var item = Conference(host, null, null, "Bob Roth <bob@example.org>");
+            string id = Utils.findRoomId(item.Body, "localhost:8443");
+            Form form;
+            var dialog = ShowOptions(host, item, out form);
+            TestHost.WaitFor(() => Status(form) == "" && TestHost.On(form, "buttonSave", c => c.Enabled));
+            Assert.Equal(new[] { "Bob Roth" }, TestHost.On(form, "checkedListBoxParticipants", c => ((CheckedListBox)c).Items.Cast<string>().ToList()));
+            TestHost.On(form, "checkedListBoxParticipants", c => { ((CheckedListBox)c).SetItemChecked(0, true); return 0; });
+            TestHost.Click(form, "buttonSave");
+            dialog.Join();
+            var scheduler = new Scheduler();
+            TestHost.WaitFor(() => scheduler.GetUsers(id, "moderator").Select(u => u.Mail).SequenceEqual(new[] { "bob@example.org" }));
+            Assert.Equal(new[] { TestHost.Mail }, scheduler.GetUsers(id, "owner").Select(u => u.Mail));
         }
 
         [Fact]

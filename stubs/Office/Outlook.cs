@@ -150,15 +150,21 @@ namespace Microsoft.Office.Interop.Outlook
         }
     }
 
+    /// <summary>As in Outlook, a meeting's organizer stands first among its recipients once it has an attendee.</summary>
     public class Recipients : IEnumerable
     {
         private readonly List<Recipient> list = new List<Recipient>();
+        private readonly Recipient organizer;
+
+        internal Recipients(Recipient organizer) { this.organizer = organizer; }
 
         public int Count { get { return list.Count; } }
 
         public Recipient Add(string Name)
         {
             var recipient = Recipient.Parse(Name);
+            if (list.Count == 0)
+                list.Add(organizer);
             list.Add(recipient);
             return recipient;
         }
@@ -328,6 +334,7 @@ namespace Microsoft.Office.Interop.Outlook
             Application = application;
             this.parent = parent;
             organizer = application.Session.CurrentUser;
+            Recipients = new Recipients(organizer);
             SendUsingAccount = application.Session.Accounts.Cast<Account>().First();
             Start = DateTime.Today.AddHours(DateTime.Now.Hour + 1);
             End = Start.AddMinutes(30);
@@ -345,7 +352,7 @@ namespace Microsoft.Office.Interop.Outlook
         public OlMeetingStatus MeetingStatus { get; set; }
         public Account SendUsingAccount { get; set; }
         public string Organizer { get { return organizer.Name; } }
-        public Recipients Recipients { get; } = new Recipients();
+        public Recipients Recipients { get; private set; }
         public UserProperties UserProperties { get; } = new UserProperties();
         public bool Saved { get; private set; }
 

@@ -38,7 +38,7 @@ namespace OutlookHost
             Controls.Add(fields);
             Controls.Add(buttons);
             if (ribbon != null) Controls.Add(new RibbonBar(ribbon));
-            recipients.Text = string.Join("; ", item.Recipients.Cast<Recipient>().Select(r => r.Name + " <" + r.Address + ">"));
+            recipients.Text = string.Join("; ", item.Recipients.Cast<Recipient>().Where(r => r.Type != (int)OlMeetingRecipientType.olOrganizer).Select(r => r.Name + " <" + r.Address + ">"));
             Pull();
             subject.TextChanged += (s, e) => item.Subject = subject.Text;
             location.TextChanged += (s, e) => item.Location = location.Text;
