@@ -52,6 +52,11 @@ namespace IxsaLio.Tests
             return TestHost.On(form, "labelStatus", c => c.Text);
         }
 
+        private static List<string> Participants(Form form)
+        {
+            return TestHost.On(form, "checkedListBoxParticipants", c => ((CheckedListBox)c).Items.Cast<string>().ToList());
+        }
+
         private static List<string> Checked(Form form)
         {
             return TestHost.On(form, "checkedListBoxParticipants", c => ((CheckedListBox)c).CheckedItems.Cast<string>().ToList());
@@ -71,7 +76,7 @@ namespace IxsaLio.Tests
             Form form;
             var dialog = ShowOptions(host, item, out form);
             TestHost.WaitFor(() => Status(form) == "" && TestHost.On(form, "buttonSave", c => c.Enabled));
-            Assert.Equal(new[] { "Bob Roth", "Cleo Dorn" }, TestHost.On(form, "checkedListBoxParticipants", c => ((CheckedListBox)c).Items.Cast<string>().ToList()));
+            Assert.Equal(new[] { "Bob Roth", "Cleo Dorn" }, Participants(form));
             Assert.Equal(new[] { "Bob Roth" }, Checked(form));
             Assert.True(TestHost.On(form, "checkBoxJoinAllMuted", c => ((CheckBox)c).Checked));
 
@@ -110,7 +115,7 @@ namespace IxsaLio.Tests
             Form form;
             var dialog = ShowOptions(host, item, out form);
             TestHost.WaitFor(() => Status(form) == "" && TestHost.On(form, "buttonSave", c => c.Enabled));
-            Assert.Equal(new[] { "Bob Roth" }, TestHost.On(form, "checkedListBoxParticipants", c => ((CheckedListBox)c).Items.Cast<string>().ToList()));
+            Assert.Equal(new[] { "Bob Roth" }, Participants(form));
             TestHost.On(form, "checkedListBoxParticipants", c => { ((CheckedListBox)c).SetItemChecked(0, true); return 0; });
             TestHost.Click(form, "buttonSave");
             dialog.Join();

@@ -352,7 +352,7 @@ namespace Microsoft.Office.Interop.Outlook
         public OlMeetingStatus MeetingStatus { get; set; }
         public Account SendUsingAccount { get; set; }
         public string Organizer { get { return organizer.Name; } }
-        public Recipients Recipients { get; private set; }
+        public Recipients Recipients { get; }
         public UserProperties UserProperties { get; } = new UserProperties();
         public bool Saved { get; private set; }
 
